@@ -7,6 +7,11 @@ public class CombineChildren : MonoBehaviour
 {
 	public bool generateTriangleStrips = true;
 
+	void Start()
+	{
+		MeshCombine();
+	}
+
 	public void MeshCombine()
 	{
         Component[] filters = GetComponentsInChildren(typeof(MeshFilter));

@@ -8,7 +8,7 @@ public class DataDictionary : MonoBehaviour {
 	public static string	gameKey;
 	//lsit of keys in playerprefs
 	public static	string[]	dataNames	=	new string[]{
-		"_Nomarl_HasSave",	//普通模式保存的数据
+		"_Normal_HasSave",	//普通模式保存的数据
 		"_Endless_HasSave",//无尽时保存的数据
 		"_UserName"	,//文件名
 		"_EP",	//能源点

@@ -259,6 +259,7 @@ public class UIReady : MonoBehaviour
             // button.
             this.readyHeros.Remove(menuHeros[menuIndex]);
             this.UpdateHeroButtons(menuHeros[menuIndex]);
+            print("移除英雄" + menuHeros[menuIndex] + " , 当前剩余英雄" + readyHeros.Count);
             menuHeros[menuIndex] = -1;
             // The start button hides once no hero is left.
             if (this.readyHeros.Count == 0)
@@ -266,9 +267,6 @@ public class UIReady : MonoBehaviour
                 this.UnLoadStartButton();
             }
             Sounds.GameSound[6].Play();
-            // menuHeros[menuIndex] is already -1 here, so the log shows -1 rather than the removed
-            // hero.
-            print("移除英雄" + menuHeros[menuIndex] + " , 当前剩余英雄" + readyHeros.Count);
         }
     }
     private void UpdateHeroButtons(int heroIndex)
@@ -296,7 +294,7 @@ public class UIReady : MonoBehaviour
             print("玩家总EP：(UI)" + PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP"));
         }
         int money = PlayerPrefs.HasKey(DataDictionary.gameKey + "_EP") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP") : 0;
-        moneyParentObj = InitMultiObj(moneyText, money);
+        moneyParentObj = Command.InitMultiObj(guiMgr, moneyText, money, 30);
     }
 
     public void DestroyMoney()

@@ -9,8 +9,8 @@ public class WeaponCollision : MonoBehaviour {
 	public List<Collider> monsters=new List<Collider>();
 	
 	public void OnTriggerEnter(Collider c) {
-		// Colliders are never added to the list, so the Contains check does not stop repeat hurts.
 		if(c&&c.tag=="Monster"&&!monsters.Contains(c)){
+			monsters.Add(c);
 			c.SendMessage("GetLandWeaponHurt",wa);
 		}
 	}

@@ -19,6 +19,16 @@ public class CysatoMessage : MonoBehaviour
 
     public static string hasSendMessage = "hasSendMessage";
 
+    /// <summary>
+    /// At the first start: the launch report, then the registration until one is accepted.
+    /// </summary>
+    private IEnumerator Start()
+    {
+        yield return StartCoroutine(CheckAndSendMessageToCysato());
+        if (HasSendMessageToCysato())
+            yield return StartCoroutine(SendMessageToCysato());
+    }
+
     #region 生成参数
 
     //conditon 指定激活 注册
