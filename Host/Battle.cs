@@ -39,7 +39,7 @@ namespace Host
             gr.gameCtr.gr = gr;
             gr.monsterCtr = Add<MonsterControl>("MonsterControl");
             gr.monsterCtr.gr = gr;
-            gr.monsterCtr.monMat = new Material[] { new Material { name = "Monster1" }, new Material { name = "Monster2" } };
+            gr.monsterCtr.monMat = Array(3, i => new Material { name = "Monster" + (i + 1) });
             gr.heroCtr = Add<HeroControl>("HeroControl");
             gr.heroCtr.gr = gr;
             gr.heroCtr.heros = new System.Collections.Generic.List<HeroAI>();
@@ -259,7 +259,7 @@ namespace Host
             ui.gr = gr;
             ui.maxLifeCount = 10;
             ui.moneyMgr = mgr;
-            ui.heroMenus = Array(5, i => Quad("Hero" + (i + 1), t, 80 + 70 * i, 440, 64, 64, -1));
+            ui.heroMenus = Array(5, i => Quad("Hero" + (i + 1), t, 130 + 70 * i, 440, 64, 64, -1));
             gr.s_heroBtnObjs = new Object[6];
             for (int i = 0; i < 5; i++)
             {

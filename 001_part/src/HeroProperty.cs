@@ -8,8 +8,8 @@ using UnityEngine;
 public class HeroProperty {
 	
 	public	static	int[]	costList	=	{	0,	100,	120,	150,	150,	180,	200,	220,	250,	280,	300	};
-	private	static	float[]	landAttacks	=	{	0,	20,	12,	25,	10,	10,	40,	20,	50,	20,	40	};
-	private	static	float[]	airAttacks	=	{	0,	0,	12,	0,	30,	10,	0,	20,	0,	50,	40	};
+	private	static	float[]	landAttacks	=	{	0,	30,	20,	25,	10,	10,	40,	20,	50,	20,	40	};
+	private	static	float[]	airAttacks	=	{	0,	0,	20,	0,	30,	10,	0,	20,	0,	50,	40	};
 	private	static	float[]	attackIntervals	=	{	0,	0.5f,	0.5f,	1.0f,	0.6f,	0.8f,	0.7f,	0.5f,	1.0f,	0.7f,	0.6f	};
 	private	static	float[]	slowDownTimes	=	{	0,	0,	0,	0,	0,	2f,	0,	0,	0,	0,	0	};
 	
