@@ -82,7 +82,7 @@ namespace Host
 
             GameObject payMenu = MenuRoot("PayMenu");
             GUIQuadObj payText = Quad("PayText", payMenu.transform, 427, 280, 300, 60, -20);
-            Button("[-PayMenu]{Cmd_Pay}", payMenu.transform, 360, 200, -21);
+            Button("{Cmd_Pay}[-PayMenu]", payMenu.transform, 360, 200, -21);
             Button("[-PayMenu]", payMenu.transform, 500, 200, -21);
             GameObject errorMenu = MenuRoot("ErrorMenu");
             Button("[-ErrorMenu]", errorMenu.transform, 427, 200, -21);
@@ -112,7 +112,7 @@ namespace Host
             foreach (MainMenu r in readies) r.obj.Visible = false;
             MainMenu start = Button("{UIReady.SendGameParams}{Cmd_Load:MainGame}", t, 780, 40);
             start.obj.Visible = false;
-            Button("[-Ready][+Story]{Cmd_Store}", t, 600, 40);
+            Button("{Cmd_Store}[-Ready][+Story]", t, 600, 40);
             Button("[-Ready][+Level]", t, 60, 40);
             MainMenu[] monsters = Array(12, i => Menu("Monster" + i, t, 80 + 60 * i, 120, 1, 50, 50));
             GUIQuadObj arrow = Quad("ArrowLight", t, 427, 260, 40, 40);
@@ -132,6 +132,7 @@ namespace Host
             uiReady.prop1Objs = props[0];
             uiReady.prop2Objs = props[1];
             uiReady.prop3Objs = props[2];
+            OnLoad(uiReady.gameObject, "InitMoney");
 
             // Store
             GameObject story = MenuRoot("Story");
@@ -168,6 +169,7 @@ namespace Host
             uiStory.DollarCount9 = dollars9;
             uiStory.thisMM = storyCmd;
             uiStory.resObj = result;
+            OnLoad(uiStory.gameObject, "InitMoney");
 
             // Options
             GameObject optionMenu = MenuRoot("Options");
@@ -224,6 +226,8 @@ namespace Host
             uiMain.movePramas = new float[] { 0.3f, 100 };
             uiMain.boundPramas = new float[] { 0.1f, 0.1f };
             uiMain.clickPramas = 0.05f;
+            // The return variant's items start above and drop into place (LoadBackMenus).
+            if (isBack) foreach (GUIQuadObj q in bound) q.Location += new Vector2(0, uiMain.movePramas[1]);
             uiMain.selectButtons = selectButtons;
             uiMain.clickButtons = clickButtons;
             uiMain.optionbutton = options;
@@ -242,8 +246,9 @@ namespace Host
             uiLevel.levelsScore = scores;
             uiLevel.mapMaterial = new Material { name = "Map" };
             uiLevel.selecetObj = select;
+            OnLoad(uiLevel.gameObject, "UpdateGameMoney");
 
-            GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, loading, ready, story, buyResult, optionMenu, selectMenu, quitBg, quit };
+            GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, ready, story, buyResult, optionMenu, selectMenu, quitBg, quit };
             ScenesInit init = Init(menus);
             uiMain.scenesInit = init;
             uiMain.menuCtr = init.menuControl;
@@ -254,7 +259,13 @@ namespace Host
             Add<UIQuit>(Obj("UIQuit")).mm = Add<MainMenu>("QuitCommand");
 
             foreach (GameObject menu in menus)
-                if (menu != (isBack ? level : main)) menu.SetActiveRecursively(false);
+                if (menu != main) menu.SetActiveRecursively(false);
+        }
+
+        /// <summary>Menus share the EP, so each reads it again whenever it loads.</summary>
+        private static void OnLoad(GameObject go, string method)
+        {
+            Add<AutomaticDetection>(go).initName = method;
         }
 
         public static void GameOver()

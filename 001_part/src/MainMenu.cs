@@ -191,6 +191,7 @@ public class MainMenu : MonoBehaviour {
 	/// </summary>
 	public	void	Cmd_Back	()	{
 		AnalysisMenu("[-Story][+"	+	UIStory.prevScene	+	"]");
+		UIStory.prevScene	=	"MainMenu_Back";
 	}
 	
 	public	void	Cmd_CloseQuit	()	{
