@@ -386,12 +386,13 @@ namespace Host
         private static void BuildDecoration()
         {
             GameObject deco = Obj("Decoration");
+            deco.transform.position = new Vector3(0, -0.1f, 0);
             Add<CombineChildren>(deco);
             Material ground = new Material { name = "Ground" };
             for (int i = 0; i < 2; i++)
             {
                 GameObject tile = Obj("Tile" + i, deco.transform);
-                tile.transform.localPosition = new Vector3(-5 + 10 * i, -0.1f, 0);
+                tile.transform.localPosition = new Vector3(-5 + 10 * i, 0, 0);
                 Add<MeshFilter>(tile).sharedMesh = new Mesh
                 {
                     vertices = new[] { new Vector3(-5, 0, -6), new Vector3(5, 0, -6), new Vector3(5, 0, 6), new Vector3(-5, 0, 6) },

@@ -116,6 +116,12 @@ namespace Host
             }
             foreach (GUITextObj text in Object.FindObjectsOfType(typeof(GUITextObj)).Cast<GUITextObj>().Where(t => t.Enabled))
                 Player.Print("  text \"" + text.Text + "\" @" + text.Location);
+            foreach (PackedSprite ps in Object.FindObjectsOfType(typeof(PackedSprite)).Cast<PackedSprite>().Where(s => !s.hidden && s.playing))
+                Player.Print("  sprite " + (ps.transform.parent ? ps.transform.parent.name + "/" : "") + ps.name + " anim " + ps.curAnimIndex);
+            foreach (Animation a in Object.FindObjectsOfType(typeof(Animation)).Cast<Animation>().Where(a => a.playCount > 0))
+                Player.Print("  animation " + a.name + " played " + a.playCount);
+            foreach (MeshFilter f in Object.FindObjectsOfType(typeof(MeshFilter)).Cast<MeshFilter>().Where(f => f.sharedMesh != null && f.renderer && f.renderer.enabled))
+                Player.Print("  mesh " + f.name + " " + f.sharedMesh.vertices.Length + " vertices");
         }
     }
 }

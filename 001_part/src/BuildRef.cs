@@ -29,6 +29,7 @@ public class BuildRef : MonoBehaviour {
 			Destroy(thisTB.heroStandOn.gameObject);
 			thisTB.heroStandOn	=	null;
 			TouchBuild.CancelBuild();
+			print("[Build]:英雄移除于 " + name);
 		}
 	}
 	

@@ -90,7 +90,7 @@ public class MonsterAI : MonoBehaviour {
 	}
 	
 	void	Update	()	{
-		if(mp.slowDownTime	<=	0)	return;
+		if(isDead	||	mp.slowDownTime	<=	0)	return;
 		if(!slowPs)	{
 			slowPs	=	gr.effectCtr.CreateSlowEffect(out	slowTf);
 			slowTf.parent	=	thisTransform;
@@ -118,11 +118,13 @@ public class MonsterAI : MonoBehaviour {
 		if(slowTf)	slowTf.localPosition	=	new Vector3(dir	?	-slowEffectOffset	:	slowEffectOffset,	0,	0);
 	}
 	
-	/// <summary>The end of the path: one life less.</summary>
+	/// <summary>The end of the path: one life less, while any is left.</summary>
 	void	SelfDestroy	()	{
 		if(isDead)	return;
-		gr.gameCtr.nowLife--;
-		gr.uiGame.UpdateLife();
+		if(gr.gameCtr.nowLife	>	0)	{
+			gr.gameCtr.nowLife--;
+			gr.uiGame.UpdateLife();
+		}
 		Die(false);
 	}
 	

@@ -10,8 +10,8 @@ public class SkillControl : MonoBehaviour {
 	public	GameRef	gr;
 	public	WeaponAI	minePrfb;
 	public	WeaponAI	bombPrfb;
-	/// <summary>Seconds a blast stays before its weapon is taken away.</summary>
-	public	float	blastTime	=	0.5f;
+	/// <summary>Seconds a blast stays before its weapon is taken away (the bomb's PropAI turns after one).</summary>
+	public	float	blastTime	=	1.5f;
 	
 	private	List<WeaponAI>	weapons	=	new List<WeaponAI>();
 	private	Dictionary<WeaponAI,float>	blastTimes	=	new Dictionary<WeaponAI,float>();
@@ -44,7 +44,10 @@ public class SkillControl : MonoBehaviour {
 	void	Update	()	{
 		foreach(WeaponAI	wa	in	weapons.ToArray())	{
 			if(!wa.thisC.enabled)	continue;
-			if(wa.mineC)	wa.mineC.enabled	=	false;
+			if(wa.mineC	&&	wa.mineC.enabled)	{
+				wa.mineC.enabled	=	false;
+				print("[Skill]:地雷爆炸于 " + wa.builtOnRef.name);
+			}
 			float	t;
 			blastTimes.TryGetValue(wa,	out	t);
 			blastTimes[wa]	=	t	+	Time.deltaTime;
