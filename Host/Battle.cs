@@ -339,8 +339,9 @@ namespace Host
             GameObject over = Obj("Over");
             GUIQuadMgr overMgr = Add<GUIQuadMgr>(over);
             Quad("OverBg", over.transform, 427, 240, 500, 360, -20);
-            ui.overMenus = new[] { Quad("Reward", over.transform, 427, 330, 200, 40, -21), Quad("StarFrame", over.transform, 427, 280, 200, 40, -21) };
-            ui.starObj = Quad("Star", over.transform, 427, 280, 64, 64, -22);
+            // The star is one of the menus a loss hides.
+            ui.overMenus = new[] { Quad("Reward", over.transform, 427, 330, 200, 40, -21), Quad("Star", over.transform, 427, 280, 64, 64, -22) };
+            ui.starObj = ui.overMenus[1];
             ui.rewardObjs = new GUIQuadObj[0];
             ui.overButtons = new[]
             {

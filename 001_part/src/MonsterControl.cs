@@ -1936,8 +1936,8 @@ public class MonsterControl : MonoBehaviour
             {
                 monsterIDs[i] = int.Parse(tempMonsterID[i]);
             }
-            // With no live monsters saved, everything left is spawned from slot 0.
-            StartCoroutine(SpawnMonstersFromData(monsterCount, 0, monsterIDs));
+            // With no live monsters saved, everything left is spawned from the saved next free slot.
+            StartCoroutine(SpawnMonstersFromData(monsterCount, int.Parse(tmpStr[2]), monsterIDs));
         }
         // Runs as soon as this coroutine ends. In the no-monster branch the spawn coroutine is
         // still running at that point.
