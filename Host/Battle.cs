@@ -309,14 +309,8 @@ namespace Host
             offset.upperObjs = new GUIQuadObj[] { ui.RunObj, ui.lifeObj };
             offset.lowerObjs = new GUIQuadObj[] { bomb.obj, mine.obj, remove.obj };
 
-            GameObject quitBg = MenuRoot("QuitBg");
-            Quad("QuitBgQuad", quitBg.transform, 427, 240, 854, 480, -30);
-            GameObject quit = MenuRoot("Quit");
-            Button("{Cmd_CloseQuit}", quit.transform, 360, 220, -31);
-            Button("{Cmd_Quit}", quit.transform, 500, 220, -31);
-            Add<UIQuit>(Obj("UIQuit")).mm = Add<MainMenu>("QuitCommand");
-
-            GameObject[] menus = { helps[0], helps[1], helps[2], helps[3], quitBg, quit };
+            GameObject[] quit = QuitMenus();
+            GameObject[] menus = { helps[0], helps[1], helps[2], helps[3], quit[0], quit[1] };
             init = Init(menus);
             init.menuEffects = Add<MenuEffects>(init.gameObject);
             foreach (GameObject menu in menus) menu.SetActiveRecursively(false);

@@ -127,6 +127,18 @@ namespace Host
             return init;
         }
 
+        /// <summary>The quit dialog's menus (QuitBg, Quit) and the UIQuit that opens them.</summary>
+        public static GameObject[] QuitMenus()
+        {
+            GameObject quitBg = MenuRoot("QuitBg");
+            Quad("QuitBgQuad", quitBg.transform, 427, 240, 854, 480, -30);
+            GameObject quit = MenuRoot("Quit");
+            Button("{Cmd_CloseQuit}", quit.transform, 360, 220, -31);
+            Button("{Cmd_Quit}", quit.transform, 500, 220, -31);
+            Add<UIQuit>(Obj("UIQuit")).mm = Add<MainMenu>("QuitCommand");
+            return new[] { quitBg, quit };
+        }
+
         /// <summary>Quads of a manager that draws them only once it is initialised.</summary>
         public static void NotDrawn(GUIQuadMgr mgr, GameObject root)
         {

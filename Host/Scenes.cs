@@ -194,6 +194,7 @@ namespace Host
             t = selectMenu.transform;
             Quad("SelectBg", t, 427, 240, 500, 360, -10);
             MainMenu newUser = Button("+-NewUser", t, 427, 380, -11);
+            Button("+MainMenu_Back[--SelectMenu]", t, 640, 380, -11);
             MainMenu[] selectButtons = Array(2, i => Button("{UIMain.CheckSelect:" + (i + 1) + "}", t, 427, 300 - 60 * i, -11));
             MainMenu[] clickButtons =
             {
@@ -211,12 +212,7 @@ namespace Host
             unloadUsers.initCondition = 1;
             unloadUsers.initName = "UnLoadUsers";
 
-            // Quit dialog
-            GameObject quitBg = MenuRoot("QuitBg");
-            Quad("QuitBgQuad", quitBg.transform, 427, 240, 854, 480, -30);
-            GameObject quit = MenuRoot("Quit");
-            Button("{Cmd_CloseQuit}", quit.transform, 360, 220, -31);
-            Button("{Cmd_Quit}", quit.transform, 500, 220, -31);
+            GameObject[] quit = QuitMenus();
 
             UIMain uiMain = Add<UIMain>("UIMain");
             uiMain.gui = gui;
@@ -248,7 +244,7 @@ namespace Host
             uiLevel.selecetObj = select;
             OnLoad(uiLevel.gameObject, "UpdateGameMoney");
 
-            GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, ready, story, buyResult, optionMenu, selectMenu, quitBg, quit };
+            GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, ready, story, buyResult, optionMenu, selectMenu, quit[0], quit[1] };
             ScenesInit init = Init(menus);
             uiMain.scenesInit = init;
             uiMain.menuCtr = init.menuControl;
@@ -256,7 +252,6 @@ namespace Host
             music.music = init.sounds.gameMusic;
             uiLoading.destroyMusic = music;
             uiLoading.destroyObjs = new GameObject[] { main, level, ready, story };
-            Add<UIQuit>(Obj("UIQuit")).mm = Add<MainMenu>("QuitCommand");
 
             foreach (GameObject menu in menus)
                 if (menu != main) menu.SetActiveRecursively(false);

@@ -52,6 +52,35 @@ internal class QuadTween
     }
 }
 
+/// <summary>The tween members the quads and texts share; each says how its properties are read and set.</summary>
+public abstract class GUIAnimated : MonoBehaviour
+{
+    private QuadTween pending;
+    private QuadTween running;
+
+    protected abstract object Get(string property);
+    protected abstract void Set(string property, object value);
+
+    public void AnimateTo(float duration, GameObject callbackObj, object callbackMsg, object callbackParam, params object[] nameValuePairs)
+    {
+        pending = new QuadTween(duration, nameValuePairs);
+    }
+
+    public bool StartAnimation(Ani.Animate animType, GameObject callbackObj, object callbackMsg, object callbackParam)
+    {
+        if (pending == null) return false;
+        running = pending;
+        pending = null;
+        running.Start(Get);
+        return true;
+    }
+
+    void Update()
+    {
+        if (running != null && !running.Step(Time.deltaTime, Set)) running = null;
+    }
+}
+
 public class GUISprite
 {
     internal readonly GUIQuadObj quad;
@@ -59,7 +88,7 @@ public class GUISprite
     internal GUISprite(GUIQuadObj quad) { this.quad = quad; }
 }
 
-public class GUIQuadObj : MonoBehaviour
+public class GUIQuadObj : GUIAnimated
 {
     public Vector2 mLocation;
     public Vector2 mScale = new Vector2(1, 1);
@@ -81,8 +110,6 @@ public class GUIQuadObj : MonoBehaviour
     internal bool inActiveList = true;
     public int order;
     private static int created;
-    private QuadTween pending;
-    private QuadTween running;
 
     public Vector2 Location { get { return mLocation; } set { mLocation = value; } }
     public Vector2 Scale { get { return mScale; } set { mScale = value; } }
@@ -133,37 +160,18 @@ public class GUIQuadObj : MonoBehaviour
         Init();
     }
 
-    public void AnimateTo(float duration, GameObject callbackObj, object callbackMsg, object callbackParam, params object[] nameValuePairs)
-    {
-        pending = new QuadTween(duration, nameValuePairs);
-    }
-
-    public bool StartAnimation(Ani.Animate animType, GameObject callbackObj, object callbackMsg, object callbackParam)
-    {
-        if (pending == null) return false;
-        running = pending;
-        pending = null;
-        running.Start(Get);
-        return true;
-    }
-
-    private object Get(string property)
+    protected override object Get(string property)
     {
         if (property == "Location") return mLocation;
         if (property == "Scale") return mScale;
         return mTint;
     }
 
-    private void Set(string property, object value)
+    protected override void Set(string property, object value)
     {
         if (property == "Location") mLocation = (Vector2)value;
         else if (property == "Scale") mScale = (Vector2)value;
         else mTint = (Color)value;
-    }
-
-    void Update()
-    {
-        if (running != null && !running.Step(Time.deltaTime, Set)) running = null;
     }
 
     public bool Contains(Vector2 point)
@@ -192,7 +200,7 @@ public class GUIQuadMgr : MonoBehaviour
     }
 }
 
-public class GUITextObj : MonoBehaviour
+public class GUITextObj : GUIAnimated
 {
     public string mText = string.Empty;
     public bool mEnabled;
@@ -202,8 +210,6 @@ public class GUITextObj : MonoBehaviour
     public TextAlignment alignment;
     public TextAnchor anchor;
     private Material textMaterial;
-    private QuadTween pending;
-    private QuadTween running;
 
     public string Text { get { return mText; } set { mText = value; } }
     public bool Enabled { get { return mEnabled; } set { mEnabled = value; } }
@@ -222,23 +228,14 @@ public class GUITextObj : MonoBehaviour
         this.anchor = anchor;
     }
 
-    public void AnimateTo(float duration, GameObject callbackObj, object callbackMsg, object callbackParam, params object[] nameValuePairs)
+    protected override object Get(string property)
     {
-        pending = new QuadTween(duration, nameValuePairs);
+        return mLocation;
     }
 
-    public bool StartAnimation(Ani.Animate animType, GameObject callbackObj, object callbackMsg, object callbackParam)
+    protected override void Set(string property, object value)
     {
-        if (pending == null) return false;
-        running = pending;
-        pending = null;
-        running.Start(p => mLocation);
-        return true;
-    }
-
-    void Update()
-    {
-        if (running != null && !running.Step(Time.deltaTime, (p, v) => mLocation = (Vector2)v)) running = null;
+        mLocation = (Vector2)value;
     }
 }
 
