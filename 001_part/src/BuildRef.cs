@@ -44,15 +44,16 @@ public class BuildRef : MonoBehaviour {
 	}
 	
 	void	ShowBuiltPoint	()	{
-		if(thisTB.heroStandOn	==	null)	SetMarkerAlpha(1);
+		if(thisTB.heroStandOn	==	null)	SetAlpha(marker,	1);
 	}
 	
 	void	HideBuiltPoint	()	{
-		SetMarkerAlpha(0);
+		SetAlpha(marker,	0);
 	}
 	
-	private	void	SetMarkerAlpha	(float	alpha)	{
-		Color	c	=	marker.Tint;
-		marker.Tint	=	new Color(c.r,	c.g,	c.b,	alpha);
+	/// <summary>Sets only the alpha of a quad's tint.</summary>
+	public	static	void	SetAlpha	(GUIQuadObj	quad,	float	alpha)	{
+		Color	c	=	quad.Tint;
+		quad.Tint	=	new Color(c.r,	c.g,	c.b,	alpha);
 	}
 }

@@ -22,15 +22,10 @@ public class MineRef : MonoBehaviour {
 	}
 	
 	void	ShowMinePlace	()	{
-		if(collider.enabled)	SetMarkerAlpha(1);
+		if(collider.enabled)	BuildRef.SetAlpha(marker,	1);
 	}
 	
 	void	HideMinePlace	()	{
-		SetMarkerAlpha(0);
-	}
-	
-	private	void	SetMarkerAlpha	(float	alpha)	{
-		Color	c	=	marker.Tint;
-		marker.Tint	=	new Color(c.r,	c.g,	c.b,	alpha);
+		BuildRef.SetAlpha(marker,	0);
 	}
 }

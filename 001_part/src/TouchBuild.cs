@@ -72,9 +72,7 @@ public class TouchBuild : MonoBehaviour {
 	/// </summary>
 	public	void	SetBtnsTintAlpha	(bool	show,	int	index)	{
 		for(int	i	=	1;	i	<	gr.s_heroBtnObjs.Length;	i++)	{
-			TouchBuild	tb	=	gr.s_heroBtnObjs[i]	as	TouchBuild;
-			Color	c	=	tb.obj.Tint;
-			tb.obj.Tint	=	new Color(c.r,	c.g,	c.b,	show	||	i	==	index	?	1f	:	0.5f);
+			BuildRef.SetAlpha((gr.s_heroBtnObjs[i]	as	TouchBuild).obj,	show	||	i	==	index	?	1f	:	0.5f);
 		}
 	}
 	

@@ -14,20 +14,20 @@ public class WarTDNode : MonoBehaviour {
 	
 	void	Awake	()	{
 		TextAsset	data	=	Resources.Load("Maps/Path"	+	GameControl.mapIndex)	as	TextAsset;
-		List<Vector3>	path	=	null;
+		List<List<Vector3>>	paths	=	new List<List<Vector3>>();
 		List<float>	pathScales	=	new List<float>();
 		foreach(string	line	in	data.text.Split('\n'))	{
 			string[]	v	=	line.Trim().Split(new char[]{',',	' '});
 			if(v[0]	==	"path")	{
 				int	n	=	int.Parse(v[1]);
-				while(mulPoints.Count	<	n)	mulPoints.Add(null);
-				path	=	new List<Vector3>();
+				while(paths.Count	<	n)	paths.Add(null);
+				paths[n	-	1]	=	new List<Vector3>();
 			}	else	if(v.Length	==	4)	{
-				path.Add(new Vector3(float.Parse(v[0]),	float.Parse(v[1]),	float.Parse(v[2])));
-				if(mulPoints.Count	==	1)	pathScales.Add(float.Parse(v[3]));
+				paths[paths.Count	-	1].Add(new Vector3(float.Parse(v[0]),	float.Parse(v[1]),	float.Parse(v[2])));
+				if(paths.Count	==	1)	pathScales.Add(float.Parse(v[3]));
 			}
-			if(path	!=	null)	mulPoints[mulPoints.Count	-	1]	=	path.ToArray();
 		}
+		foreach(List<Vector3>	path	in	paths)	mulPoints.Add(path	==	null	?	null	:	path.ToArray());
 		points	=	mulPoints[0];
 		scales	=	pathScales.ToArray();
 	}
