@@ -132,7 +132,6 @@ namespace Host
             uiReady.prop1Objs = props[0];
             uiReady.prop2Objs = props[1];
             uiReady.prop3Objs = props[2];
-            OnLoad(uiReady.gameObject, "InitMoney");
 
             // Store
             GameObject story = MenuRoot("Story");
@@ -169,7 +168,6 @@ namespace Host
             uiStory.DollarCount9 = dollars9;
             uiStory.thisMM = storyCmd;
             uiStory.resObj = result;
-            OnLoad(uiStory.gameObject, "InitMoney");
 
             // Options
             GameObject optionMenu = MenuRoot("Options");
@@ -246,6 +244,7 @@ namespace Host
 
             GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, ready, story, buyResult, optionMenu, selectMenu, quit[0], quit[1] };
             ScenesInit init = Init(menus);
+            init.cmd.freshMenus = new GameObject[] { ready, story };
             uiMain.scenesInit = init;
             uiMain.menuCtr = init.menuControl;
             EasySound music = Add<EasySound>(init.sounds.gameMusic.gameObject);

@@ -5,12 +5,15 @@ using System.Collections.Generic;
 /// Loads and unloads the scene's menus by name, and the shared helpers that lay out UI quads.
 /// A menu is a root object in menus; loading shows it and runs the initName of each of its
 /// AutomaticDetection with initCondition 0, unloading runs those with initCondition 1 and hides it.
+/// A menu in freshMenus starts afresh at each load: a new copy of it is shown and the last copy goes.
 /// </summary>
 public class Command : MonoBehaviour {
 	
 	public	GameObject[]	menus;
+	public	GameObject[]	freshMenus	=	new GameObject[0];
 	
 	private	static	List<string>	loadedMenus	=	new List<string>();
+	private	Dictionary<string,	GameObject>	copies	=	new Dictionary<string,	GameObject>();
 	
 	void	Awake	()	{
 		loadedMenus.Clear();
@@ -28,6 +31,7 @@ public class Command : MonoBehaviour {
 			print("[Command]:未发现菜单 " + menuName);
 			return;
 		}
+		if(System.Array.IndexOf(freshMenus,	menu)	>=	0)	menu	=	FreshMenu(menu,	load);
 		loadedMenus.Remove(menuName);
 		if(load)	{
 			loadedMenus.Add(menuName);
@@ -40,6 +44,18 @@ public class Command : MonoBehaviour {
 			}
 		}
 		if(!load)	menu.SetActiveRecursively(false);
+	}
+	
+	/// <summary>The menu's copy: a new one when it loads, the shown one when it unloads.</summary>
+	private	GameObject	FreshMenu	(GameObject	template,	bool	load)	{
+		GameObject	copy;
+		copies.TryGetValue(template.name,	out	copy);
+		if(!load)	return	copy	?	copy	:	template;
+		if(copy)	Destroy(copy);
+		copy	=	Instantiate(template)	as	GameObject;
+		copy.name	=	template.name;
+		copies[template.name]	=	copy;
+		return	copy;
 	}
 	
 	public	static	void	UpdateMenusByXml	(GUIQuadObj	obj,	string	xmlName)	{

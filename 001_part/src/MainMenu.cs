@@ -187,9 +187,12 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Leaves the store for the menu it was opened from.
+	/// Leaves the store for the menu it was opened from; the hero selection gets back the team the
+	/// store took.
 	/// </summary>
 	public	void	Cmd_Back	()	{
+		if(UIStory.prevScene	==	"Ready")
+			PlayerPrefs.SetString(DataDictionary.gameKey	+	"_UIReadyHeros",	(FindObjectsOfType(typeof(UIStory))[0]	as	UIStory)._UIReadyHeros);
 		AnalysisMenu("[-Story][+"	+	UIStory.prevScene	+	"]");
 		UIStory.prevScene	=	"MainMenu_Back";
 	}

@@ -18,6 +18,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachOpeningShowsTheChosenMapsMonstersAndKeepsTheTeamAcrossTheStore()
+        {
+            Play.Start("MainMenu", "ko");
+            PlayerPrefs.SetInt(DataDictionary.gameKey + "_LevelIndex", 3);
+            MonsterControl.GeneralLevel gl = new MonsterControl.GeneralLevel();
+            foreach (int map in new[] { 1, 3 })
+            {
+                Play.Run("tap [-MainMenu_Back][+Level]", "tap Cmd_Level:" + map + "}", "tap [-Level][+Ready]");
+                Assert.Equal(gl.GetMonsterByMapIndex(map).Length, Play.Find<UIReady>().monsters.Count(m => m.obj.Width != 50));
+                Play.Run("tap [-Ready][+Level]", "tap [-Level][+MainMenu_Back]");
+            }
+            Play.Run("tap [-MainMenu_Back][+Level]", "tap [-Level][+Ready]", "tap .ReadyHero:2", "tap Cmd_Store", "tap Cmd_Back");
+            Assert.Equal(new[] { 2 }, Play.Find<UIReady>().readyHeros);
+        }
+
+        [Fact]
         public void FiveHeroesAtMostAndAFreedSlotIsReused()
         {
             Play.Start("MainMenu", "ko");
