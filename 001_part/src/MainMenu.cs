@@ -146,22 +146,29 @@ public class MainMenu : MonoBehaviour {
 		UILevel	uiLevel	=	FindObjectsOfType(typeof(UILevel))[0]	as	UILevel;
 		string	menuName;
 		if(uiLevel.CanLock(index,	out	menuName))	{
-			payCommand	=	"UnLockMap";
+			if(menuName	==	"+PayMenu")	payCommand	=	"UnLockMap";
 			AnalysisMenu(menuName);
 		}	else	{
 			uiLevel.ChangeLevel(index,	obj.Location);
 		}
 	}
 	
+	/// <summary>The map pack's button: sold once.</summary>
 	public	void	Cmd_PayMap	()	{
-		UILevel	uiLevel	=	FindObjectsOfType(typeof(UILevel))[0]	as	UILevel;
-		payCommand	=	"PayMap";
-		AnalysisMenu(uiLevel.CanLockMap());
+		if(PlayerPrefs.HasKey(DataDictionary.gameKey	+	"_PayMap"))	return;
+		string	menuName	=	(FindObjectsOfType(typeof(UILevel))[0]	as	UILevel).CanLockMap();
+		if(menuName	==	"+PayMenu")	payCommand	=	"PayMap";
+		AnalysisMenu(menuName);
 	}
 	
-	/// <summary>The pay menu's confirm: runs the purchase that opened it.</summary>
+	/// <summary>
+	/// The pay menu's confirm: runs the purchase that opened it, once; a bought level is a plain
+	/// unlocked level afterwards.
+	/// </summary>
 	public	void	Cmd_Pay	()	{
-		(FindObjectsOfType(typeof(UILevel))[0]	as	UILevel).SendMessage(payCommand);
+		if(payCommand	!=	string.Empty)	(FindObjectsOfType(typeof(UILevel))[0]	as	UILevel).SendMessage(payCommand);
+		if(payCommand	==	"UnLockMap")	UILevel.lockIndex	=	0;
+		payCommand	=	string.Empty;
 	}
 	
 	//////////////////////////////////////////////////场景

@@ -27,10 +27,24 @@ namespace Game.Tests
             Assert.Equal(100, PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP"));
             Assert.Equal(6, PlayerPrefs.GetInt(DataDictionary.gameKey + "_LevelIndex"));
             Assert.Null(Host.Commands.Find("Lock6"));
+        }
 
+        [Fact]
+        public void AConfirmPaysOnlyForItsOpenPayMenuAndOnlyOnce()
+        {
+            Open(5, 1100, "_PayMap", "_Level5Result");
+            Play.Run("tap Cmd_Level:6", "tap Cmd_PayMap", "tap [-Level][+Ready]", "tap Cmd_Pay", "tap Cmd_Level:6");
+            Assert.Equal(600, PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP"));
+            Assert.Null(Host.Commands.Find("{Cmd_Pay}"));
+            Play.Find<MainMenu>().Cmd_Pay();
+            Assert.Equal(600, PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP"));
+
+            Open(5, 300, "_Level5Result");
             Play.Run("tap Cmd_PayMap");
             Assert.NotNull(Host.Commands.Find("[-PayFailed]"));
-            Assert.Equal(100, PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP"));
+            Play.Run("tap [-PayFailed]");
+            Play.Find<MainMenu>().Cmd_Pay();
+            Assert.Equal(300, PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP"));
         }
 
         [Fact]
