@@ -11,7 +11,7 @@ namespace Host
         public static readonly Vector3[] heroSpots =
         {
             new Vector3(-6, 0, 0), new Vector3(6, 0, 0), new Vector3(0, 0, 1.5f),
-            new Vector3(-8, 0, -5), new Vector3(8, 0, -5), new Vector3(0, 0, -2),
+            new Vector3(-8, 0, -5), new Vector3(3, 0, -5), new Vector3(0, 0, -2),
         };
         public static readonly Vector3[] mineSpots = { new Vector3(-8, 0, -3), new Vector3(8, 0, -3) };
 

@@ -61,7 +61,7 @@ namespace Host
             bound[3] = Button("+-SelectMenu", t, 427, 150).obj;
             bound[4] = Quad("Title", t, 427, 420, 400, 80);
             bound[5] = Quad("Logo", t, 100, 420, 80, 80);
-            bound[6] = Button("{Cmd_Load:MainGame}", t, 427, 350).obj;
+            bound[6] = Button("{Cmd_Continue}", t, 427, 350).obj;
             bound[7] = Quad("Ground", t, 427, 40, 854, 60);
             bound[8] = Quad("ContinueShadow", t, 427, 345, 80, 40, 1);
             MainMenu[] clickMenus = Array(2, i => Menu("ClickMenu" + i, t, 200 + 454 * i, 300, 7));

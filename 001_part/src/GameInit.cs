@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Starts a battle: the wave count, lives, start money and hero buttons, then either the first wave
-/// or, when this mode has a save, the saved battle.
+/// or, when the main menu's continue asked for it and this mode has a save, the saved battle.
 /// </summary>
 public class GameInit : MonoBehaviour {
 	
@@ -16,11 +16,12 @@ public class GameInit : MonoBehaviour {
 	public	GameRef	gr;
 	
 	/// <summary>
-	/// A saved battle is played on its own map, so the map is set before the scene reads it.
+	/// A saved battle (continued: GameControl.isResumed) is played on its own map, so the map is set
+	/// before the scene reads it.
 	/// </summary>
 	void	Awake	()	{
 		string	key	=	DataDictionary.gameKey	+	"_"	+	GameControl.GetStringKeyByMode();
-		if(PlayerPrefs.GetInt(key	+	"_HasSave")	==	1)
+		if(GameControl.isResumed	&&	PlayerPrefs.GetInt(key	+	"_HasSave")	==	1)
 			GameControl.mapIndex	=	int.Parse(PlayerPrefs.GetString(key	+	"_GameData").Split('|')[3]);
 	}
 	
@@ -29,10 +30,11 @@ public class GameInit : MonoBehaviour {
 		gr.gameCtr.nowLife	=	gr.uiGame.maxLifeCount;
 		gr.gameCtr.totalMoney	=	startMoney[GameControl.mapIndex];
 		string	key	=	DataDictionary.gameKey	+	"_"	+	GameControl.GetStringKeyByMode();
-		if(PlayerPrefs.GetInt(key	+	"_HasSave")	==	1)	{
+		if(GameControl.isResumed	&&	PlayerPrefs.GetInt(key	+	"_HasSave")	==	1)	{
 			ResumeGame(key);
 			return;
 		}
+		GameControl.isResumed	=	false;
 		int	j	=	1;
 		foreach(int	id	in	heros)	{
 			((Component)gr.s_heroBtnObjs[j]).SendMessage("SetBtnID",	id);
@@ -57,7 +59,6 @@ public class GameInit : MonoBehaviour {
 		gr.skillCtr.LoadMineBuild();
 		gr.uiGame.Init();
 		gr.monsterCtr.ResumeMonster();
-		GameControl.isResumed	=	true;
 		print("[GameInit]:继续游戏 map " + GameControl.mapIndex + " wave " + gr.gameCtr.nowLevel);
 	}
 }

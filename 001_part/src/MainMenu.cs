@@ -21,6 +21,9 @@ public class MainMenu : MonoBehaviour {
 	/// <summary>The pay command the pay menu's confirm button runs on UILevel.</summary>
 	private	static	string	payCommand	=	string.Empty;
 	
+	/// <summary>The time scale when the quit dialog opened.</summary>
+	private	static	float	quitTimeScale	=	1;
+	
 	void	Awake	()	{
 		if(!obj)	obj	=	GetComponent<GUIQuadObj>();
 	}
@@ -62,6 +65,7 @@ public class MainMenu : MonoBehaviour {
 	/// </summary>
 	public	void	AnalysisMenu	(string	menuCmd)	{
 		print("[MainMenu]:" + menuCmd);
+		if(menuCmd	==	"QuitBg[+Quit]")	quitTimeScale	=	Time.timeScale;
 		int	end	=	menuCmd.IndexOfAny(new char[]{'[',	'{'});
 		string	head	=	(end	<	0	?	menuCmd	:	menuCmd.Substring(0,	end)).TrimStart('+');
 		if(head	!=	string.Empty)	{
@@ -183,6 +187,14 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// The main menu's continue: the saved battle is played on.
+	/// </summary>
+	public	void	Cmd_Continue	()	{
+		GameControl.isResumed	=	true;
+		Cmd_Load("MainGame");
+	}
+	
+	/// <summary>
 	/// The store button of the hero selection: the team is left for the store to take back.
 	/// </summary>
 	public	void	Cmd_Store	()	{
@@ -204,10 +216,11 @@ public class MainMenu : MonoBehaviour {
 		UIStory.prevScene	=	"MainMenu_Back";
 	}
 	
+	/// <summary>Closes the quit dialog; the battle goes on as it was when the dialog opened.</summary>
 	public	void	Cmd_CloseQuit	()	{
 		AnalysisMenu("[-Quit][-QuitBg]");
 		UIQuit.enabled	=	false;
-		if(Application.loadedLevelName	==	"MainGame")	Time.timeScale	=	GameControl.gameSpeed;
+		if(Application.loadedLevelName	==	"MainGame")	Time.timeScale	=	quitTimeScale;
 	}
 	
 	public	void	Cmd_Quit	()	{

@@ -7,7 +7,7 @@ namespace Game.Tests
     public class BackKeyTests
     {
         [Fact]
-        public void TheQuitDialogOpensOnceAndStopsTheBattle()
+        public void TheQuitDialogOpensOnceStopsTheBattleAndLeavesItAsItWas()
         {
             Play.Start("MainGame", "ko");
             Play.Run("wait 1", "key Escape", "key Menu");
@@ -17,6 +17,9 @@ namespace Game.Tests
             Assert.False(UIQuit.enabled);
             Assert.Null(Host.Commands.Find("Cmd_CloseQuit"));
             Assert.Equal(GameControl.gameSpeed, Time.timeScale);
+
+            Play.Run("tap Run", "key Escape", "tap Cmd_CloseQuit");
+            Assert.Equal(0f, Time.timeScale);
         }
 
         [Fact]

@@ -30,16 +30,16 @@ namespace Game.Tests
         public void ContinueNeedsASaveFlagOfExactlyOne()
         {
             Play.Start("MainMenu", "ko");
-            GUIQuadObj resume = Host.Commands.Find("{Cmd_Load:MainGame}");
+            GUIQuadObj resume = Host.Commands.Find("{Cmd_Continue}");
             Assert.False(resume.Enabled);
             PlayerPrefs.SetInt(DataDictionary.gameKey + UIMain.saveStr, 2);
             Player.LoadScene("MainMenu");
             Player.Step();
-            Assert.False(Host.Commands.Find("{Cmd_Load:MainGame}").Enabled);
+            Assert.False(Host.Commands.Find("{Cmd_Continue}").Enabled);
             PlayerPrefs.SetInt(DataDictionary.gameKey + UIMain.saveStr, 1);
             Player.LoadScene("MainMenu");
             Player.Step();
-            Assert.True(Host.Commands.Find("{Cmd_Load:MainGame}").Enabled);
+            Assert.True(Host.Commands.Find("{Cmd_Continue}").Enabled);
         }
     }
 }

@@ -26,6 +26,7 @@ namespace Game.Tests
             GameControl.mapIndex = 1;
             GameControl.gameMode = GameControl.GameMode.easy;
             GameControl.isWin = false;
+            GameControl.isResumed = false;
             Player.LoadScene(scene);
             Player.Step();
         }

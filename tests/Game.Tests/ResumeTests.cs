@@ -29,7 +29,7 @@ namespace Game.Tests
             GameControl.mapIndex = 1;
             Player.LoadScene("MainMenu");
             Player.Step();
-            Play.Run("tap {Cmd_Load:MainGame}");
+            Play.Run("tap {Cmd_Continue}");
             Player.Step();
             gr = Play.Find<GameRef>();
             File.Delete(Player.prefsFile);
@@ -42,6 +42,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHeroSelectionPlaysTheChosenMapAndHeroesWhileContinueResumesTheSave()
+        {
+            Play.Start("MainMenu", "ko");
+            string key = DataDictionary.gameKey + "_Normal";
+            PlayerPrefs.SetInt(key + "_HasSave", 1);
+            PlayerPrefs.SetString(key + "_GameData", "250|2|7|2|1|0");
+            PlayerPrefs.SetString(key + "_PickHeros", "1|");
+            Play.Run("tap [-MainMenu_Back][+Level]", "tap [-Level][+Ready]", "tap .ReadyHero:2", "tap SendGameParams", "wait 0.1");
+            GameRef gr = Play.Find<GameRef>();
+            Assert.Equal(new[] { 1, 300, 2 }, new[] { GameControl.mapIndex, gr.gameCtr.totalMoney, ((TouchBuild)gr.s_heroBtnObjs[1]).heroId });
+
+            Player.LoadScene("MainMenu");
+            Play.Run("wait 0.1", "tap {Cmd_Continue}", "wait 0.1");
+            Assert.Equal(new[] { 2, 250 }, new[] { GameControl.mapIndex, Play.Find<GameRef>().gameCtr.totalMoney });
+        }
+
+        [Fact]
         public void SavedMonsterRecordsReadBackWithOrWithoutPathAndAnEmptyListResumesTheSpawn()
         {
             Play.Start("MainMenu");
@@ -51,6 +68,7 @@ namespace Game.Tests
             PlayerPrefs.SetString(key + "_PickHeros", "1|");
             PlayerPrefs.SetString(key + "_Monsters", "-4,0,-1|2|40|0|0|0|0|0|0|0|0|0|1|2|0,0,0|0;-1,0,3|2|30|0|0|0|0|0|0|0|0|0|2|3|0,0,0;");
             PlayerPrefs.SetString(key + "_Spawn", "1;2;3");
+            GameControl.isResumed = true;
             Player.LoadScene("MainGame");
             Player.Step(3);
             GameRef gr = Play.Find<GameRef>();
