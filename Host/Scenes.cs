@@ -153,6 +153,12 @@ namespace Host
             MainMenu[] epCounts = Array(3, i => Digit("EPCount" + (i + 1), t, 200 + 200 * i, 170));
             MainMenu[] dollars = Array(3, i => Digit("Dollar" + (i + 1), t, 200 + 200 * i, 110));
             MainMenu[] dollars9 = Array(6, i => Digit("Dollar9_" + i, t, 150 + 100 * i, 80));
+            // The store's field guide: blank pages over the store, back at the first at each opening.
+            GameObject fieldGuide = MenuRoot("FieldGuide");
+            MovePage guidePages = Add<MovePage>(fieldGuide);
+            guidePages.pages = Array(3, i => Quad("FieldGuidePage" + (i + 1), fieldGuide.transform, 427, 240, 854, 480, -10).gameObject);
+            Button("[-FieldGuide]", fieldGuide.transform, 60, 40, -11);
+            OnLoad(fieldGuide, "ReLoadMovePage").mp = guidePages;
             GameObject buyResult = MenuRoot("BuyResult");
             GUIQuadObj result = Quad("BuyResultText", buyResult.transform, 427, 280, 300, 60, -20);
             result.xmlName = "buy-success";
@@ -244,9 +250,10 @@ namespace Host
             uiLevel.levelsScore = scores;
             uiLevel.mapMaterial = new Material { name = "Map" };
             uiLevel.selecetObj = select;
+            // Menus share the EP, so the level map reads it again whenever it loads.
             OnLoad(uiLevel.gameObject, "UpdateGameMoney");
 
-            GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, ready, story, buyResult, optionMenu, selectMenu, quit[0], quit[1] };
+            GameObject[] menus = { main, level, payMenu, errorMenu, payFailed, ready, story, fieldGuide, buyResult, optionMenu, selectMenu, quit[0], quit[1] };
             ScenesInit init = Init(menus);
             init.cmd.freshMenus = new GameObject[] { ready, story };
             uiMain.scenesInit = init;
@@ -260,10 +267,12 @@ namespace Host
                 if (menu != main) menu.SetActiveRecursively(false);
         }
 
-        /// <summary>Menus share the EP, so each reads it again whenever it loads.</summary>
-        private static void OnLoad(GameObject go, string method)
+        /// <summary>Runs the method of the object's components whenever its menu loads.</summary>
+        private static AutomaticDetection OnLoad(GameObject go, string method)
         {
-            Add<AutomaticDetection>(go).initName = method;
+            AutomaticDetection ad = Add<AutomaticDetection>(go);
+            ad.initName = method;
+            return ad;
         }
 
         public static void GameOver()

@@ -61,11 +61,18 @@ public class MainMenu : MonoBehaviour {
 	/// Runs a menu command. "Name" or "+Name" loads that menu, "[+Name]" loads and "[-Name]"
 	/// unloads one, and "{Object.Method:arg}" sends Method with arg (an int, a bool or a text) to
 	/// the active object of that name; "{Cmd_X:arg}" runs this button's own Cmd_X. For example
-	/// "QuitBg[+Quit]" loads QuitBg and Quit.
+	/// "QuitBg[+Quit]" loads QuitBg and Quit. A command that leaves the main menu runs once its items
+	/// have gone up; one that shows it again brings them back down.
 	/// </summary>
 	public	void	AnalysisMenu	(string	menuCmd)	{
+		if(isRun	&&	menuCmd.Contains("[-MainMenu_Back]"))	{
+			UIMain	uiMain	=	FindObjectsOfType(typeof(UIMain))[0]	as	UIMain;
+			uiMain.StartCoroutine(LeaveMainMenu(uiMain,	menuCmd));
+			return;
+		}
 		print("[MainMenu]:" + menuCmd);
 		if(menuCmd	==	"QuitBg[+Quit]")	quitTimeScale	=	Time.timeScale;
+		bool	isBack	=	GameObject.Find("MainMenu_Back")	==	null;
 		int	end	=	menuCmd.IndexOfAny(new char[]{'[',	'{'});
 		string	head	=	(end	<	0	?	menuCmd	:	menuCmd.Substring(0,	end)).TrimStart('+');
 		if(head	!=	string.Empty)	{
@@ -88,6 +95,23 @@ public class MainMenu : MonoBehaviour {
 			}
 			i	=	close	+	1;
 		}
+		if(isBack	&&	GameObject.Find("MainMenu_Back"))	{
+			UIMain	uiMain	=	FindObjectsOfType(typeof(UIMain))[0]	as	UIMain;
+			uiMain.StartCoroutine(uiMain.BoundMenu(false));
+			uiMain.StartCoroutine(uiMain.ClickMenuBack(0));
+		}
+	}
+	
+	/// <summary>
+	/// The main menu's click menus and items go up, then the command runs; no button answers
+	/// meanwhile (isRun).
+	/// </summary>
+	private	IEnumerator	LeaveMainMenu	(UIMain	uiMain,	string	menuCmd)	{
+		isRun	=	false;
+		uiMain.StartCoroutine(uiMain.ClickMenu(0));
+		yield return uiMain.StartCoroutine(uiMain.BoundMenu(true));
+		AnalysisMenu(menuCmd);
+		isRun	=	true;
 	}
 	
 	private	static	object	ParseArg	(string	text)	{

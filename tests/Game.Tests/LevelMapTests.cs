@@ -11,7 +11,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_LevelIndex", levelIndex);
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", ep);
             foreach (string key in keys) PlayerPrefs.SetInt(DataDictionary.gameKey + key, 1);
-            Play.Run("tap [-MainMenu_Back][+Level]");
+            Play.Run("tap [-MainMenu_Back][+Level]", "wait 1");
         }
 
         private static string Tag(int level)

@@ -27,6 +27,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeavingTheMainScreenMovesItsItemsUpAndComingBackPutsThemWhereTheyStarted()
+        {
+            Play.Start("MainMenu", "ko");
+            Play.Run("wait 1");
+            Vector2 title = Host.Commands.Find("Title").Location;
+            Play.Run("tap [-MainMenu_Back][+Level]", "wait 0.4");
+            Assert.True(Host.Commands.Find("Title").Location.y > title.y);
+            Assert.Null(Host.Commands.Find("{Cmd_Level:1}"));
+            Play.Run("wait 1", "tap [-Level][+MainMenu_Back]", "wait 1");
+            Assert.Equal(title, Host.Commands.Find("Title").Location);
+        }
+
+        [Fact]
         public void ContinueNeedsASaveFlagOfExactlyOne()
         {
             Play.Start("MainMenu", "ko");

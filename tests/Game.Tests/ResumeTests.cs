@@ -49,7 +49,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt(key + "_HasSave", 1);
             PlayerPrefs.SetString(key + "_GameData", "250|2|7|2|1|0");
             PlayerPrefs.SetString(key + "_PickHeros", "1|");
-            Play.Run("tap [-MainMenu_Back][+Level]", "tap [-Level][+Ready]", "tap .ReadyHero:2", "tap SendGameParams", "wait 0.1");
+            Play.Run("tap [-MainMenu_Back][+Level]", "wait 1", "tap [-Level][+Ready]", "tap .ReadyHero:2", "tap SendGameParams", "wait 0.1");
             GameRef gr = Play.Find<GameRef>();
             Assert.Equal(new[] { 1, 300, 2 }, new[] { GameControl.mapIndex, gr.gameCtr.totalMoney, ((TouchBuild)gr.s_heroBtnObjs[1]).heroId });
 

@@ -16,7 +16,7 @@ namespace Game.Tests
         {
             Play.Start("MainMenu", "ko");
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", 3100);
-            Play.Run("tap [-MainMenu_Back][+Level]", "tap [-Level][+Ready]", "tap .ReadyHero:1", "tap Cmd_Store");
+            Play.Run("tap [-MainMenu_Back][+Level]", "wait 1", "tap [-Level][+Ready]", "tap .ReadyHero:1", "tap Cmd_Store");
             Assert.False(Host.Commands.Find("+Achievement").Enabled);
             Play.Run("tap BuyProp:2");
             Assert.Equal(2950, Saved("_EP"));
@@ -26,7 +26,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1 }, Play.Find<UIReady>().readyHeros);
             Play.Run("tap [-Ready][+Level]", "tap Cmd_PayMap");
             Assert.NotNull(Host.Commands.Find("[-PayFailed]"));
-            Play.Run("tap [-PayFailed]", "tap [-Level][+MainMenu_Back]", "tap [-MainMenu_Back][+Story]", "tap Cmd_Back");
+            Play.Run("tap [-PayFailed]", "tap [-Level][+MainMenu_Back]", "wait 1", "tap [-MainMenu_Back][+Story]", "wait 1", "tap Cmd_Back");
             Assert.NotNull(Host.Commands.Find("+Options"));
         }
 
@@ -36,7 +36,7 @@ namespace Game.Tests
             Play.Start("MainMenu", "ko");
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", 150);
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_Prop1", 99);
-            Play.Run("tap [-MainMenu_Back][+Story]", "tap BuyProp:1", "tap BuyProp:3");
+            Play.Run("tap [-MainMenu_Back][+Story]", "wait 1", "tap BuyProp:1", "tap BuyProp:3");
             Assert.Equal(150, Saved("_EP"));
             Assert.Equal(99, Saved("_Prop1"));
             Assert.Equal(1, Saved("_Prop3"));
@@ -48,7 +48,7 @@ namespace Game.Tests
             Play.Start("MainMenu");
             Application.internetReachability = NetworkReachability.NotReachable;
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", 100);
-            Play.Run("tap [-Options]", "tap [-MainMenu_Back][+Story]", "tap ChangeEPSelect:2");
+            Play.Run("wait 0.2", "tap [-Options]", "tap [-MainMenu_Back][+Story]", "wait 1", "tap ChangeEPSelect:2");
             UIStory story = Play.Find<UIStory>();
             story.PayForEP();
             story.PayResult("1");
