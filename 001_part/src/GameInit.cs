@@ -16,8 +16,8 @@ public class GameInit : MonoBehaviour {
 	public	GameRef	gr;
 	
 	/// <summary>
-	/// A saved battle (continued: GameControl.isResumed) is played on its own map, so the map is set
-	/// before the scene reads it.
+	/// A continued battle (GameControl.isResumed) is played on its saved map, so the map is set before
+	/// the scene reads it.
 	/// </summary>
 	void	Awake	()	{
 		string	key	=	DataDictionary.gameKey	+	"_"	+	GameControl.GetStringKeyByMode();
