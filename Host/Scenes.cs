@@ -80,18 +80,17 @@ namespace Host
             MainMenu levelEp = Digit("LevelEP", t, 700, 440);
             MainMenu levelWaves = Digit("Waves", t, 427, 120);
 
-            // The pay, error and failed menus' backgrounds keep touches from the level map under them.
             GameObject payMenu = MenuRoot("PayMenu");
-            Quad("PayMenuBg", payMenu.transform, 427, 240, 854, 480, -19);
             GUIQuadObj payText = Quad("PayText", payMenu.transform, 427, 280, 300, 60, -20);
             Button("{Cmd_Pay}[-PayMenu]", payMenu.transform, 360, 200, -21);
             Button("[-PayMenu]", payMenu.transform, 500, 200, -21);
             GameObject errorMenu = MenuRoot("ErrorMenu");
-            Quad("ErrorMenuBg", errorMenu.transform, 427, 240, 854, 480, -19);
             Button("[-ErrorMenu]", errorMenu.transform, 427, 200, -21);
             GameObject payFailed = MenuRoot("PayFailed");
-            Quad("PayFailedBg", payFailed.transform, 427, 240, 854, 480, -19);
             Button("[-PayFailed]", payFailed.transform, 427, 200, -21);
+            // The pay, error and failed menus' backgrounds keep touches from the level map under them.
+            foreach (GameObject dialog in new[] { payMenu, errorMenu, payFailed })
+                Quad(dialog.name + "Bg", dialog.transform, 427, 240, 854, 480, -19);
 
             // Loading
             GameObject loading = MenuRoot("Loading");
