@@ -84,13 +84,15 @@ public class GameControl : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Order matters: unlocks are written before the wait, so a quit during the wait still keeps
-	/// them, while isWin and the End status are set only after it.
+	/// Order matters: the save is deleted and unlocks are written before the wait, and the End
+	/// status keeps a quit during the wait from saving the match again; isWin is set after it.
 	/// </summary>
 	public IEnumerator GameOver(bool win){
 		//Cancel hero and mine's UI. When quit at some time, this function may not work.
 		//So need delete data before isWin is true.
 		TouchBuild.CancelBuild();
+		gameStatus = GameStatus.End;
+		DeleteDataInGame();
 		
 		//Hero play some animation
 		gr.heroCtr.HeroPlayGameOver(win);
@@ -141,7 +143,6 @@ public class GameControl : MonoBehaviour {
 		// result screen.
 		yield return Resources.UnloadUnusedAssets();
 		isWin = win;
-		gameStatus = GameStatus.End;
 
 		gr.bgMusic.Stop();
 		gr.overMusic.clip = win?gr.overClips[1]:gr.overClips[2];
@@ -153,9 +154,6 @@ public class GameControl : MonoBehaviour {
 		else{
 			gr.uiGame.GameResult();
 		}
-		
-		// Runs after the result UI, so a finished match leaves no resumable save for this mode.
-		DeleteDataInGame();
 	}
 	
 	public void CheckTouch(){

@@ -157,7 +157,7 @@ public class UIGame : MonoBehaviour
 
         // On a loss the buttons are shifted right by 40 and 80 from their initial positions.
         overButtons[0].Location = GameControl.isWin ? overButtons[0].InitLocation : new Vector2(overButtons[0].InitLocation.x+40, overButtons[0].InitLocation.y);
-        overButtons[1].Location = GameControl.isWin ? overButtons[1].InitLocation : new Vector2(overButtons[1].InitLocation.x+80, overButtons[0].InitLocation.y);
+        overButtons[1].Location = GameControl.isWin ? overButtons[1].InitLocation : new Vector2(overButtons[1].InitLocation.x+80, overButtons[1].InitLocation.y);
 
         ScenesInit.menu_Effects.InitMenus(1);
         StartCoroutine(ScenesInit.menu_Effects.StartMenuEffects(true));

@@ -15,7 +15,9 @@ public class UIOver : MonoBehaviour
         yield return new WaitForSeconds(2);
         isOver = true;
         yield return new WaitForSeconds(3);
-        StartCoroutine(ToOtherScene());
+        // A touch that already started the exit cleared isOver.
+        if (isOver)
+            StartCoroutine(ToOtherScene());
     }
 
     void Update()

@@ -198,7 +198,7 @@ public class CysatoMessage : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable) { yield break; }
         print(sendMsgs.Count);
         // Always sends the head of the queue; CheckResult reloads the list from PlayerPrefs only
-        // on status "1", so any other reply sends the same head again.
+        // on status "1", so any other reply ends the loop and the queue waits for a later call.
         while (sendMsgs.Count > 0)
         {
             string url = cysatoUrl + sendMsgs[0];
@@ -213,7 +213,9 @@ public class CysatoMessage : MonoBehaviour
             }
             //返回的结果不对的话重新发送先
             string rs = www.text;
+            int left = sendMsgs.Count;
             CheckResult(rs, sendMsgs[0], ref sendMsgs);
+            if (sendMsgs.Count == left) { yield break; }
         }
         #endregion
     }
@@ -237,8 +239,10 @@ public class CysatoMessage : MonoBehaviour
     {
         Debug.Log("不带参数的发送信息");
         string parm = GetDianxinParm();
-        // Overwrites the whole saved queue with this single registration string.
-        PlayerPrefs.SetString(saveStr, parm);
+        // Queued behind the wave reports already saved; an accepted reply deletes the queue, and
+        // those reports are then saved again.
+        string queued = PlayerPrefs.GetString(saveStr);
+        if (!queued.Contains(parm)) PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
         string url = cysatoUrl + parm;
         WWW www = new WWW(url);
         yield return www;
@@ -249,6 +253,7 @@ public class CysatoMessage : MonoBehaviour
         }
         string rs = www.text;
         CheckResult(rs);
+        if (queued != string.Empty && !PlayerPrefs.HasKey(saveStr)) PlayerPrefs.SetString(saveStr, queued);
     }
 
     /// <summary>
@@ -259,8 +264,9 @@ public class CysatoMessage : MonoBehaviour
     public static IEnumerator SendMessageToCysato(string parm)
     {
         Debug.Log("带参数的发送信息");
-        // Replaces any queued reports with this one string.
-        PlayerPrefs.SetString(saveStr, parm);
+        // Queued behind the reports already saved, which are saved again once it is accepted.
+        string queued = PlayerPrefs.GetString(saveStr);
+        if (!queued.Contains(parm)) PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
         WWW www = new WWW(cysatoUrl + parm);
         yield return www;
         if (www.error != null)
@@ -270,6 +276,7 @@ public class CysatoMessage : MonoBehaviour
         }
         string rs = www.text;
         CheckResult(rs);
+        if (queued != string.Empty && !PlayerPrefs.HasKey(saveStr)) PlayerPrefs.SetString(saveStr, queued);
     }
     #endregion
 

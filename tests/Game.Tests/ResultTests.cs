@@ -68,6 +68,11 @@ namespace Game.Tests
             Assert.Equal("GameOver", Application.loadedLevelName);
             Play.Run("wait 5");
             Assert.Equal("MainMenu", Application.loadedLevelName);
+
+            // A touch just before the timed exit: its fade goes on, the timed exit starts none.
+            Player.LoadScene("GameOver");
+            Play.Run("wait 4.7", "tap 400,200", "wait 0.4");
+            Assert.True(Commands.Find("Cover").Tint.a > 0.6f);
         }
     }
 }

@@ -39,6 +39,12 @@ namespace Game.Tests
             Vector3[] resumed = gr.monstersAI.Where(m => m && m.isGo).Select(m => m.transform.position).ToArray();
             Assert.NotEmpty(resumed);
             Assert.All(resumed, r => Assert.Contains(walking, w => (w - r).magnitude < 0.5f));
+
+            // Quit while the ended battle waits for its results: nothing is left to continue.
+            gr.gameCtr.StartCoroutine(gr.gameCtr.GameOver(true));
+            Play.Run("wait 1");
+            Player.Quit();
+            Assert.False(PlayerPrefs.HasKey(DataDictionary.gameKey + "_Normal_HasSave"));
         }
 
         [Fact]

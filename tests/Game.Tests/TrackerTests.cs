@@ -64,6 +64,13 @@ namespace Game.Tests
                 Player.Step(4);
                 Assert.Equal(new[] { "/ver/2.0_ep3/condition/2", "/ver/2.0_ep5/condition/2", "/ver/2.0_ep7/condition/2" }, tracker.Reports);
                 Assert.False(PlayerPrefs.HasKey(CysatoMessage.saveStr));
+
+                // A report the tracker refuses is sent once and stays queued with the new one.
+                PlayerPrefs.SetString(CysatoMessage.saveStr, "refused");
+                owner.StartCoroutine(CysatoMessage.SendMessageToCysato(9));
+                Player.Step(4);
+                Assert.Single(Player.log, l => l.Contains("{\"status\":\"0\"}"));
+                Assert.StartsWith("refused|", PlayerPrefs.GetString(CysatoMessage.saveStr));
             }
         }
 
