@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using G;
 
 public class MonsterControl : MonoBehaviour
 {
@@ -1941,7 +1942,7 @@ public class MonsterControl : MonoBehaviour
         }
         // Runs as soon as this coroutine ends. In the no-monster branch the spawn coroutine is
         // still running at that point.
-        GameControl.gameStatus = 1;
+        GameControl.gameStatus = GameStatus.Playing;
     }
 
     public void ResumeMonster()

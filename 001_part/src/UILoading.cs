@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using G;
 
 /// <summary>
 /// Loading screen: starts the async scene load, stops music, frees other menus, then shows the
@@ -82,7 +83,7 @@ public class UILoading : MonoBehaviour
     private IEnumerator InitLoadingMenu()
     {
         // Sets the game status to 4 for the loading phase.
-        GameControl.gameStatus = 4;
+        GameControl.gameStatus = GameStatus.GameOver;
 
         loadingMgr.ReInitMgr();
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using G;
 
 public class UIQuit : MonoBehaviour
 {
@@ -44,9 +45,9 @@ public class UIQuit : MonoBehaviour
                         gameRef.gameOption.onGUIDown(new Touch());
                     }
                     //存储游戏数据
-                    if (gameRef != null && GameControl.gameStatus != 0
-                        && GameControl.gameStatus != 3
-                        && GameControl.gameStatus != 4)
+                    if (gameRef != null && GameControl.gameStatus != GameStatus.Shell
+                        && GameControl.gameStatus != GameStatus.End
+                        && GameControl.gameStatus != GameStatus.GameOver)
                     {
                         gameRef.gameCtr.SaveDataInGame();
                     }

@@ -1,5 +1,6 @@
 // Drives the scenes as Host builds them, through the stand-in player, from an empty save.
 using System.Linq;
+using G;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -22,7 +23,7 @@ namespace Game.Tests
             UIQuit.enabled = false;
             UIMain.isNewGame = false;
             TouchBuild.CancelBuild();
-            GameControl.gameStatus = 0;
+            GameControl.gameStatus = GameStatus.Shell;
             GameControl.mapIndex = 1;
             GameControl.gameMode = GameControl.GameMode.easy;
             GameControl.isWin = false;
