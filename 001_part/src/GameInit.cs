@@ -26,7 +26,7 @@ public class GameInit : MonoBehaviour {
 	}
 	
 	void	Start	()	{
-		gr.monsterCtr.Tmp	=	0;
+		gr.monsterCtr.TotalLevelMapIndex	=	0;
 		gr.gameCtr.nowLife	=	gr.uiGame.maxLifeCount;
 		gr.gameCtr.totalMoney	=	startMoney[GameControl.mapIndex];
 		string	key	=	DataDictionary.gameKey	+	"_"	+	GameControl.GetStringKeyByMode();

@@ -1095,12 +1095,12 @@ public class MonsterControl : MonoBehaviour
             // mulLineSpawn counts runs of equal consecutive values in monsterLine, not distinct
             // values. {1,1,1} gives 1, {1,2,3} gives 3 and {1,2,3,2} gives 4. The spawners treat 1
             // as "all on one path" and anything else as one release coroutine per group.
-            int temp = -1;
-            foreach (int iii in monsterLine)
+            int prevLine = -1;
+            foreach (int line in monsterLine)
             {
-                if (iii != temp)
+                if (line != prevLine)
                 {
-                    temp = iii;
+                    prevLine = line;
                     mulLineSpawn++;
                 }
             }
@@ -1143,12 +1143,12 @@ public class MonsterControl : MonoBehaviour
             resumeMCount = new int[monsterCount.Length];
             monsterCount.CopyTo(resumeMCount, 0);
             monsterLine = monsterLines[id + monLevel];
-            int temp = -1;
-            foreach (int iii in monsterLine)
+            int prevLine = -1;
+            foreach (int line in monsterLine)
             {
-                if (iii != temp)
+                if (line != prevLine)
                 {
-                    temp = iii;
+                    prevLine = line;
                     mulLineSpawn++;
                 }
             }
@@ -1207,25 +1207,25 @@ public class MonsterControl : MonoBehaviour
         }
     }
 
-    private int tmp = 0;
+    private int totalLevelMapIndex = 0;
 
     /// <summary>
     /// Setting 0 means "use GameControl.mapIndex". Any other value is taken as a map index. Either
     /// way totalLevel becomes that map's wave count, for example 26 for map 2.
     /// </summary>
-    public int Tmp
+    public int TotalLevelMapIndex
     {
-        get { return tmp; }
+        get { return totalLevelMapIndex; }
         set
         {
             if (value != 0)
             {
-                tmp = value;
-                gr.gameCtr.totalLevel = _monByMapIndex[tmp + 1] - _monByMapIndex[tmp];
+                totalLevelMapIndex = value;
+                gr.gameCtr.totalLevel = _monByMapIndex[totalLevelMapIndex + 1] - _monByMapIndex[totalLevelMapIndex];
             }
             else
             {
-                tmp = GameControl.mapIndex;
+                totalLevelMapIndex = GameControl.mapIndex;
                 gr.gameCtr.totalLevel = _monByMapIndex[GameControl.mapIndex + 1] - _monByMapIndex[GameControl.mapIndex];
             }
         }
@@ -1269,7 +1269,7 @@ public class MonsterControl : MonoBehaviour
             }
         }
         // Only the wave equal to totalLevel shows the prompt. totalLevel must be set first through
-        // Tmp, or the prompt never matches.
+        // TotalLevelMapIndex, or the prompt never matches.
         if (gr.gameCtr.nowLevel == gr.gameCtr.totalLevel)
         {
             GameObject tplastWavePrompt =  gr.lastWavePrompt.gameObject;
@@ -1319,12 +1319,12 @@ public class MonsterControl : MonoBehaviour
                     }
                     else
                     {
-                        for (int ttt = 0; ttt < i; ttt++)
+                        for (int earlier = 0; earlier < i; earlier++)
                         {
                             {
-                                if (MonsterIDToTexture(gl.monsterID[i]) == MonsterIDToTexture(gl.monsterID[ttt]))
+                                if (MonsterIDToTexture(gl.monsterID[i]) == MonsterIDToTexture(gl.monsterID[earlier]))
                                 {
-                                    gl.manager[i] = gl.manager[ttt];
+                                    gl.manager[i] = gl.manager[earlier];
                                 }
                             }
                         }
@@ -1366,8 +1366,7 @@ public class MonsterControl : MonoBehaviour
     /// </summary>
     private int MonsterIDToTexture(int id)
     {
-        int ggg = id;
-        return ggg;
+        return id;
     }
 
     private IEnumerator SpawnMonsterInNormalWay(GeneralLevel gl)
@@ -1464,10 +1463,10 @@ public class MonsterControl : MonoBehaviour
             {
                 // Uses resumeMCount, not monsterCount, because monsterCount was counted down to
                 // zero by the spawn loop above.
-                float ggg = gl.resumeMCount[i] * GeneralLevel.spawnDuraByID[gl.monsterID[i]];
-                if (tmpAllClearTime < ggg)
+                float groupClearTime = gl.resumeMCount[i] * GeneralLevel.spawnDuraByID[gl.monsterID[i]];
+                if (tmpAllClearTime < groupClearTime)
                 {
-                    tmpAllClearTime = ggg;
+                    tmpAllClearTime = groupClearTime;
                     lastOne = i;
                 }
             }
@@ -1600,12 +1599,12 @@ public class MonsterControl : MonoBehaviour
                     }
                     else
                     {
-                        for (int ttt = 0; ttt < i; ttt++)
+                        for (int earlier = 0; earlier < i; earlier++)
                         {
                             {
-                                if (MonsterIDToTexture(gl.monsterID[i]) == MonsterIDToTexture(gl.monsterID[ttt]))
+                                if (MonsterIDToTexture(gl.monsterID[i]) == MonsterIDToTexture(gl.monsterID[earlier]))
                                 {
-                                    gl.manager[i] = gl.manager[ttt];
+                                    gl.manager[i] = gl.manager[earlier];
                                 }
                             }
                         }
@@ -1716,10 +1715,10 @@ public class MonsterControl : MonoBehaviour
             {
                 // resumeMCount here holds the saved remaining counts, so the longest group is
                 // judged on what is left. firstLinMonIndex still gives each group's slot range.
-                float ggg = gl.resumeMCount[i] * GeneralLevel.spawnDuraByID[gl.monsterID[i]];
-                if (tmpAllClearTime < ggg)
+                float groupClearTime = gl.resumeMCount[i] * GeneralLevel.spawnDuraByID[gl.monsterID[i]];
+                if (tmpAllClearTime < groupClearTime)
                 {
-                    tmpAllClearTime = ggg;
+                    tmpAllClearTime = groupClearTime;
                     lastOne = i;
                 }
             }
