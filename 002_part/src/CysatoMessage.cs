@@ -239,10 +239,10 @@ public class CysatoMessage : MonoBehaviour
     {
         Debug.Log("不带参数的发送信息");
         string parm = GetDianxinParm();
-        // Queued behind the wave reports already saved; an accepted reply deletes the queue, and
-        // those reports are then saved again.
-        string queued = PlayerPrefs.GetString(saveStr);
-        if (!queued.Contains(parm)) PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
+        // Queued behind the wave reports already saved, once; an accepted reply deletes the queue,
+        // and those reports are then saved again without it.
+        string queued = string.Join("|", Array.FindAll(PlayerPrefs.GetString(saveStr).Split('|'), item => item != parm && item != string.Empty));
+        PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
         string url = cysatoUrl + parm;
         WWW www = new WWW(url);
         yield return www;
@@ -264,9 +264,10 @@ public class CysatoMessage : MonoBehaviour
     public static IEnumerator SendMessageToCysato(string parm)
     {
         Debug.Log("带参数的发送信息");
-        // Queued behind the reports already saved, which are saved again once it is accepted.
-        string queued = PlayerPrefs.GetString(saveStr);
-        if (!queued.Contains(parm)) PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
+        // Queued behind the reports already saved, once; they are saved again without it once it
+        // is accepted.
+        string queued = string.Join("|", Array.FindAll(PlayerPrefs.GetString(saveStr).Split('|'), item => item != parm && item != string.Empty));
+        PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
         WWW www = new WWW(cysatoUrl + parm);
         yield return www;
         if (www.error != null)

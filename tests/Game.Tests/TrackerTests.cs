@@ -36,14 +36,23 @@ namespace Game.Tests
         [Fact]
         public void FirstStartSendsTheLaunchAndTheRegistration()
         {
+            using (Online stopped = new Online())
+            {
+                // With the tracker down the registration is queued for the next start.
+                stopped.server.Stop();
+                Play.Start("Welcome");
+                Play.Run("wait 8");
+                Assert.Equal(CysatoMessage.GetDianxinParm(), PlayerPrefs.GetString(CysatoMessage.saveStr));
+            }
             using (Online tracker = new Online())
             {
-                Play.Start("Welcome");
+                Player.LoadScene("Welcome");
                 Play.Run("wait 8");
                 Assert.Equal("MainMenu", Application.loadedLevelName);
                 Assert.Equal(new[] { "/ver/2.0/condition/1", "/ver/2.0/condition/2" }, tracker.Reports);
                 Assert.True(PlayerPrefs.HasKey(CysatoMessage.firstSaveStr));
                 Assert.True(PlayerPrefs.HasKey(CysatoMessage.hasSendMessage));
+                Assert.False(PlayerPrefs.HasKey(CysatoMessage.saveStr));
             }
         }
 
