@@ -232,6 +232,16 @@ public class CysatoMessage : MonoBehaviour
     }
 
     /// <summary>
+    /// Saves parm once, behind the reports already queued, and returns those reports.
+    /// </summary>
+    private static string Enqueue(string parm)
+    {
+        string queued = string.Join("|", Array.FindAll(PlayerPrefs.GetString(saveStr).Split('|'), item => item != parm && item != string.Empty));
+        PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
+        return queued;
+    }
+
+    /// <summary>
     /// 发送激活或者注册信息
     /// </summary>
     /// <returns></returns>
@@ -239,10 +249,8 @@ public class CysatoMessage : MonoBehaviour
     {
         Debug.Log("不带参数的发送信息");
         string parm = GetDianxinParm();
-        // Queued behind the wave reports already saved, once; an accepted reply deletes the queue,
-        // and those reports are then saved again without it.
-        string queued = string.Join("|", Array.FindAll(PlayerPrefs.GetString(saveStr).Split('|'), item => item != parm && item != string.Empty));
-        PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
+        // An accepted reply deletes the queue; the reports queued before this one are saved again.
+        string queued = Enqueue(parm);
         string url = cysatoUrl + parm;
         WWW www = new WWW(url);
         yield return www;
@@ -264,10 +272,7 @@ public class CysatoMessage : MonoBehaviour
     public static IEnumerator SendMessageToCysato(string parm)
     {
         Debug.Log("带参数的发送信息");
-        // Queued behind the reports already saved, once; they are saved again without it once it
-        // is accepted.
-        string queued = string.Join("|", Array.FindAll(PlayerPrefs.GetString(saveStr).Split('|'), item => item != parm && item != string.Empty));
-        PlayerPrefs.SetString(saveStr, queued == string.Empty ? parm : queued + "|" + parm);
+        string queued = Enqueue(parm);
         WWW www = new WWW(cysatoUrl + parm);
         yield return www;
         if (www.error != null)
